@@ -1,0 +1,23 @@
+using System;
+using UnityEngine;
+using Boo.Lang.Runtime;
+
+[Serializable]
+public class TimedObjectDestructor : MonoBehaviour
+{
+    public float timeOut;
+
+    public bool detachChildren;
+
+    public TimedObjectDestructor() => timeOut = 1f;
+
+    public virtual void Awake() => Invoke("DestroyNow", timeOut);
+
+    public virtual void DestroyNow()
+    {
+        if (detachChildren)
+            transform.DetachChildren();
+
+        Destroy(gameObject);
+    }
+}
