@@ -1,0 +1,66 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+[CollectionDefinition("engine", DisableParallelization = true)]
+public class EngineCollection { }
+
+// Starts the game as examples/Play does, as a fresh program would, and plays typed commands.
+static class Play
+{
+    public static readonly StringWriter output = new StringWriter();
+    public static string prefsFile;
+
+    // Every static of the game's scripts as a new program starts with it, taken before any test runs.
+    static readonly List<(FieldInfo field, object value)> initialStatics =
+        typeof(GameController).Assembly.GetTypes()
+            .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+            .Where(f => !f.IsLiteral && !f.IsInitOnly)
+            .Select(f => (f, f.GetValue(null))).ToList();
+
+    static void FreshStatics()
+    {
+        foreach ((FieldInfo field, object value) in initialStatics) field.SetValue(null, value);
+    }
+
+    public static void Start(string[] prefs, bool android = false, string scene = "FirstScene")
+    {
+        FreshStatics();
+        Application.platform = android ? RuntimePlatform.Android : RuntimePlatform.LinuxPlayer;
+        Screen.width = 1280;
+        Screen.height = 752;
+        Screen.orientation = ScreenOrientation.LandscapeLeft;
+        prefsFile = Path.GetTempFileName();
+        File.WriteAllLines(prefsFile, prefs);
+        PlayerPrefs.Open(prefsFile);
+        UnityEngine.Random.InitState(7);
+        output.GetStringBuilder().Clear();
+        Scenes.Register();
+        Engine.Start(scene);
+        Engine.Frame();
+    }
+
+    public static void Start(params string[] prefs) => Start(prefs, false);
+
+    public static void Do(params string[] commands)
+    {
+        foreach (string c in commands) Commands.Execute(c, output);
+    }
+
+    public static List<string> Texts => GUI.drawn.Select(r => r.text).ToList();
+
+    public static GUIRecord Control(string text) => GUI.drawn.FirstOrDefault(r => r.text == text);
+
+    public static int Count(string name) => Engine.sceneObjects.Count(o => o.name == name);
+
+    public static GameObject Ship => GameObject.FindWithTag("Player");
+
+    public static Vector3 OnScreen(GameObject go) => Camera.main.WorldToScreenPoint(go.transform.position);
+
+    public static Dictionary<string, string> SavedPrefs =>
+        File.ReadAllLines(prefsFile).Select(l => l.Split('=')).ToDictionary(p => p[0], p => p[1]);
+}
