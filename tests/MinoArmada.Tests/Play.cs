@@ -5,6 +5,7 @@ using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
+using Object = UnityEngine.Object;
 
 [CollectionDefinition("engine", DisableParallelization = true)]
 public class EngineCollection { }
@@ -63,4 +64,34 @@ static class Play
 
     public static Dictionary<string, string> SavedPrefs =>
         File.ReadAllLines(prefsFile).Select(l => l.Split('=')).ToDictionary(p => p[0], p => p[1]);
+}
+
+// The Game scene's own objects, for tests that set up a moment of play.
+static class InGame
+{
+    // Starts the program, saved prefs given, clicks Play and runs the Game scene's first frame.
+    public static void Begin(params string[] prefs)
+    {
+        Play.Start(prefs);
+        Play.Do("click Play");
+        Engine.Frame();
+    }
+
+    public static GameController Controller => (GameController)GameObject.Find("GameController").GetComponent(typeof(GameController));
+
+    public static GameObject Spawn(GameObject prefab, Vector3 at) => (GameObject)Object.Instantiate(prefab, at, Quaternion.identity);
+
+    public static GameObject Spawn(GameObject prefab, float x, float z) => Spawn(prefab, new Vector3(x, GameController.optimalYHeightForObjects, z));
+
+    public static GameObject Enemy(int kind, float x, float z) =>
+        (GameObject)Object.Instantiate(Controller.enemies[kind], new Vector3(x, GameController.optimalYHeightForObjects, z), GameController.enemiesRotationVector);
+
+    // A player laser where the target is: it hits on the next frame.
+    public static void Hit(GameObject target)
+    {
+        Spawn(((FireScript)Controller.player.GetComponent(typeof(FireScript))).laserObj, target.transform.position);
+        Engine.Frame();
+    }
+
+    public static T Part<T>(GameObject go) where T : Component => (T)go.GetComponent(typeof(T));
 }
