@@ -43,7 +43,13 @@ public static class Scenes
         return go;
     }
 
-    static GameObject Popup(string name) => Explosion(name);
+    // A "+points" or extra life popup that goes after a second.
+    static GameObject Popup(string name)
+    {
+        GameObject go = Make(name, true);
+        go.AddComponent<TimedObjectDestructor>().timeOut = 1;
+        return go;
+    }
 
     static GameObject Laser(string name, string tag, float speed, float radius = 0.1f)
     {
@@ -107,6 +113,7 @@ public static class Scenes
     {
         Transform root = Make("Background", false).transform;
         root.position = new Vector3(0, -10, 0);
+        root.localScale = GameController.bkgScaleVectorOrthographic;
         Visible("BackgroundStarsClose", true, root).AddComponent<AnimateUV>().scrollSpeed = 0.05f;
         Visible("BackgroundStarsMid", true, root).AddComponent<AnimateUV>().scrollSpeed = 0.02f;
         Visible("BackgroundStarsFar", true, root);

@@ -13,7 +13,13 @@ public class MenuAndShipTests
         Assert.Contains("Galaxy Defense War", Play.Texts);
         Assert.Contains("Mouse", Play.Texts);
         Assert.Contains("Space", Play.Texts);
-        Assert.Equal("lives3", Play.Control("lives3").text);
+        Assert.Equal("DrawTexture", Play.Control("lives3").kind);
+        FirstSceneController menu = (FirstSceneController)GameObject.Find("FirstSceneController").GetComponent(typeof(FirstSceneController));
+        Assert.True(((AudioSource)menu.firstSceneMusic.GetComponent(typeof(AudioSource))).isPlaying);
+        Vector3 shield = Play.OnScreen(GameObject.Find("Shield"));
+        Play.Do($"mouse {shield.x} {shield.y}", "wait 0.04");
+        Assert.Null(GameObject.Find("Shield"));
+        Assert.Contains("Shield Up: 10", Play.Texts);
 
         Play.Start("settingsTilt=1");
         Assert.Contains("High Score: 0 (1)", Play.Texts);
@@ -62,6 +68,19 @@ public class MenuAndShipTests
         Vector3 at = Play.OnScreen(Play.Ship);
         Assert.Equal(900, at.x, 1);
         Assert.Equal(500, at.y, 1);
+    }
+
+    [Fact]
+    public void OnAndroidTheShipFollowsAFingerDragAndTheTilt()
+    {
+        Play.Start(new[] { "settingsTilt=1" }, android: true);
+        Vector3 start = Play.OnScreen(Play.Ship);
+        Play.Do("drag 200 100");
+        Vector3 dragged = Play.OnScreen(Play.Ship);
+        Assert.Equal(start.x + 200, dragged.x, 0);
+        Assert.Equal(start.y + 100, dragged.y, 0);
+        Play.Do("tilt 0 -0.5", "wait 0.5");
+        Assert.True(Play.OnScreen(Play.Ship).x > dragged.x + 50);
     }
 
     [Fact]

@@ -47,6 +47,9 @@ static class Play
 
     public static void Start(params string[] prefs) => Start(prefs, false);
 
+    // A new run of the program with the prefs the last one saved.
+    public static void Restart(bool android = false) => Start(File.ReadAllLines(prefsFile), android);
+
     public static void Do(params string[] commands)
     {
         foreach (string c in commands) Commands.Execute(c, output);
@@ -55,6 +58,14 @@ static class Play
     public static List<string> Texts => GUI.drawn.Select(r => r.text).ToList();
 
     public static GUIRecord Control(string text) => GUI.drawn.FirstOrDefault(r => r.text == text);
+
+    // Clicks the first toggle drawn after the label with the given text, as a player clicks beside a label.
+    public static void ToggleBeside(string label)
+    {
+        int at = GUI.drawn.FindIndex(r => r.text == label);
+        GUI.Click(GUI.drawn.Skip(at).First(r => r.kind == "Toggle").rect.center);
+        Engine.Frame();
+    }
 
     public static int Count(string name) => Engine.sceneObjects.Count(o => o.name == name);
 
