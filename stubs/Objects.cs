@@ -17,18 +17,17 @@ namespace UnityEngine
 
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
         {
-            GameObject source = original as GameObject ?? ((Component)original).gameObject;
+            GameObject source = (GameObject)original;
             GameObject copy = source.Copy(null, source.name + "(Clone)");
             copy.transform.position = position;
             copy.transform.rotation = rotation;
             foreach (GameObject o in copy.Hierarchy()) o.Awaken();
-            return original is Component c ? copy.GetComponent(c.GetType()) : copy;
+            return copy;
         }
 
         public static void Destroy(Object obj)
         {
-            GameObject go = obj as GameObject ?? (obj as Component)?.gameObject;
-            if (go != null && !go.isAsset) Scene.pendingDestroy.Add(go);
+            if (obj is GameObject go && !go.isAsset) Scene.pendingDestroy.Add(go);
         }
     }
 

@@ -41,7 +41,8 @@ public static class Commands
         }
     }
 
-    // Clicks the middle of the control drawn last frame whose text is TEXT ("TEXT #N": the N-th of them).
+    // Clicks the middle of the control drawn last frame whose text is TEXT ("TEXT #N": the N-th of them),
+    // then runs one frame more, so that what is drawn next shows what the click did.
     static void Click(string text, TextWriter output)
     {
         int nth = 1, mark = text.LastIndexOf(" #", StringComparison.Ordinal);
@@ -53,6 +54,7 @@ public static class Commands
             return;
         }
         GUI.Click(control.rect.center);
+        Engine.Frame();
         Engine.Frame();
     }
 
