@@ -208,6 +208,10 @@ public class CombatTests
         Assert.Contains("h90", Play.Texts);
         while (BossCollision.health > 1) InGame.Hit(boss);
         Assert.Contains("h00", Play.Texts);
+        Play.Ship.transform.position = boss.transform.position;
+        Engine.Frame();
+        Assert.Equal(1 - 100, BossCollision.health);
+        Assert.True(boss);
         GameObject[] escorts = GameObject.FindGameObjectsWithTag("Enemy");
         int points = escorts.Sum(e => e.name == "Enemy1(Clone)" ? InGame.Part<Enemy1Collision>(e).points : InGame.Part<Enemy2Collision>(e).points);
         int score = GameController.score, explosions = Play.Count("Explosion(Clone)");

@@ -107,4 +107,44 @@ public class LevelTests
         Assert.InRange(Drops(0), 28, 52);
         Assert.InRange(Drops(5), 8, 32);
     }
+
+    [Fact]
+    public void RainLevelsBringTheirAsteroidsMetalOnesOnlySparkAndLevelTenFlipsTheScreen()
+    {
+        InGame.Begin("settingsAutoFire=0", "settingsTrainingLevel=0");
+        InGame.Controller.ActivateShield(1000);
+        void StartLevel(int level)
+        {
+            foreach (GameObject enemy in GameObject.FindGameObjectsWithTag("Enemy")) Object.Destroy(enemy);
+            GameController.level = level - 1;
+            GameController.totalEnemies = 0;
+            GameController.asteroidRaining = false;
+            Play.Do("wait 7.5");
+            Assert.Equal(level, GameController.level);
+        }
+
+        StartLevel(5);
+        Assert.Equal(2, GameController.asteroidRain);
+        Assert.Contains("Asteroid Rain", Play.Texts);
+        Assert.True(Play.Count("Asteroid(Clone)") > 3);
+
+        StartLevel(9);
+        Assert.Equal(3, GameController.asteroidRain);
+        GameObject metal = GameObject.Find("AsteroidMetal(Clone)");
+        for (int i = 0; i < 3; i++) InGame.Hit(metal);
+        Assert.True(metal);
+        Assert.True(Play.Count("Spark(Clone)") > 0);
+
+        ScreenOrientation before = Screen.orientation;
+        GameController.level = 9;
+        foreach (GameObject rock in GameObject.FindGameObjectsWithTag("Asteroid")) Object.Destroy(rock);
+        GameController.asteroidRaining = false;
+        Play.Do("wait 0.5");
+        Assert.Contains("Changing Screen Orientation..", Play.Texts);
+        Play.Do("wait 1");
+        Assert.Equal(ScreenOrientation.LandscapeRight, Screen.orientation);
+        Assert.NotEqual(before, Screen.orientation);
+        Play.Do("wait 6");
+        Assert.Equal(4, GameController.asteroidRain);
+    }
 }
