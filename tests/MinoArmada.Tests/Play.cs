@@ -28,7 +28,7 @@ static class Play
         foreach ((FieldInfo field, object value) in initialStatics) field.SetValue(null, value);
     }
 
-    public static void Start(string[] prefs, bool android = false, string scene = "FirstScene")
+    public static void Start(string[] prefs, bool android = false)
     {
         FreshStatics();
         Application.platform = android ? RuntimePlatform.Android : RuntimePlatform.LinuxPlayer;
@@ -41,14 +41,14 @@ static class Play
         UnityEngine.Random.InitState(7);
         output.GetStringBuilder().Clear();
         Scenes.Register();
-        Engine.Start(scene);
+        Engine.Start("FirstScene");
         Engine.Frame();
     }
 
     public static void Start(params string[] prefs) => Start(prefs, false);
 
     // A new run of the program with the prefs the last one saved.
-    public static void Restart(bool android = false) => Start(File.ReadAllLines(prefsFile), android);
+    public static void Restart() => Start(File.ReadAllLines(prefsFile));
 
     public static void Do(params string[] commands)
     {
