@@ -62,7 +62,11 @@ namespace UnityEngine
         internal void Send(string message, params object[] args)
         {
             MethodInfo m = FindMethod(GetType(), message);
-            if (m == null || m.GetParameters().Length != args.Length) return;
+            if (m != null && m.GetParameters().Length == args.Length) Call(m, args);
+        }
+
+        void Call(MethodInfo m, object[] args)
+        {
             try { m.Invoke(this, args); }
             catch (TargetInvocationException e) { Engine.Report(e.InnerException); }
         }
@@ -117,8 +121,7 @@ namespace UnityEngine
                 if (Time.time < i.time) continue;
                 if (i.repeatRate >= 0) i.time += i.repeatRate;
                 else invocations.Remove(i);
-                try { i.method.Invoke(this, null); }
-                catch (TargetInvocationException e) { Engine.Report(e.InnerException); }
+                Call(i.method, null);
             }
         }
 

@@ -121,13 +121,11 @@ namespace UnityEngine
         {
             int rows = (texts.Length + xCount - 1) / xCount;
             float w = position.width / xCount, h = position.height / rows;
+            Rect Cell(int i) => new Rect(position.x + i % xCount * w, position.y + i / xCount * h, w, h);
             for (int i = 0; i < texts.Length; i++)
-            {
-                Rect cell = new Rect(position.x + i % xCount * w, position.y + i / xCount * h, w, h);
-                if (Clicked(cell)) selected = i;
-            }
+                if (Clicked(Cell(i))) selected = i;
             for (int i = 0; i < texts.Length; i++)
-                Record("SelectionGrid", new Rect(position.x + i % xCount * w, position.y + i / xCount * h, w, h), texts[i].name, i == selected);
+                Record("SelectionGrid", Cell(i), texts[i].name, i == selected);
             return selected;
         }
 

@@ -40,7 +40,7 @@ namespace UnityEngine
 
         internal static void DestroyPending()
         {
-            foreach (GameObject go in pendingDestroy.ToList())
+            foreach (GameObject go in pendingDestroy)
             {
                 go.transform.parent?.children.Remove(go.transform);
                 foreach (GameObject o in go.Hierarchy()) o.gone = true;
@@ -156,19 +156,18 @@ namespace UnityEngine
 
     public class Transform : Component
     {
-        Vector3 localPositionValue;
         Quaternion localRotationValue = Quaternion.identity;
         Transform parentValue;
         internal List<Transform> children = new List<Transform>();
 
         public Vector3 localScale = Vector3.one;
 
-        public Vector3 localPosition { get => localPositionValue; set => localPositionValue = value; }
+        public Vector3 localPosition;
 
         public Vector3 position
         {
-            get => parentValue == null ? localPositionValue : parentValue.TransformPoint(localPositionValue);
-            set => localPositionValue = parentValue == null ? value : parentValue.InverseTransformPoint(value);
+            get => parentValue == null ? localPosition : parentValue.TransformPoint(localPosition);
+            set => localPosition = parentValue == null ? value : parentValue.InverseTransformPoint(value);
         }
 
         public Quaternion rotation

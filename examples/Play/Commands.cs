@@ -64,9 +64,9 @@ public static class Commands
         Vector2 at = new Vector2(Screen.width / 2f, Screen.height / 2f);
         Input.SetTouch(new Touch { phase = TouchPhase.Moved, position = at });
         Engine.Frame();
+        Vector2 step = new Vector2(dx / 10, dy / 10);
         for (int i = 0; i < 10; i++)
         {
-            Vector2 step = new Vector2(dx / 10, dy / 10);
             at = new Vector2(at.x + step.x, at.y + step.y);
             Input.SetTouch(new Touch { phase = TouchPhase.Moved, position = at, deltaPosition = step });
             Engine.Frame();
