@@ -41,13 +41,14 @@ public static class Commands
         }
     }
 
-    // Clicks the middle of the control drawn last frame whose text is TEXT ("TEXT #N": the N-th of them),
+    // Clicks the middle of the control drawn last frame whose text is TEXT, or, for a control with no text, whose kind is TEXT
+    // ("TEXT #N": the N-th of them),
     // then runs one frame more, so that what is drawn next shows what the click did.
     static void Click(string text, TextWriter output)
     {
         int nth = 1, mark = text.LastIndexOf(" #", StringComparison.Ordinal);
         if (mark > 0 && int.TryParse(text.Substring(mark + 2), out nth)) text = text.Substring(0, mark);
-        GUIRecord control = GUI.drawn.Where(r => r.text == text).Skip(Math.Max(nth, 1) - 1).FirstOrDefault();
+        GUIRecord control = GUI.drawn.Where(r => r.text == text || r.text == "" && r.kind == text).Skip(Math.Max(nth, 1) - 1).FirstOrDefault();
         if (control == null)
         {
             output.WriteLine($"No control \"{text}\" on screen.");

@@ -91,9 +91,7 @@ public class ScreenTests
         Play.Do("press Pause", "click Settings", "wait 0.02");
         foreach (string label in new[] { "Play Training Level:", "Random Level On Win:", "Allow Vibrate:", "Auto Fire:", "Sounds:", "Music:" })
             Play.ToggleBeside(label);
-        Play.Do("click Mouse", "click Portrait");
-        GUI.Click(GUI.drawn.First(r => r.kind == "HorizontalSlider").rect.center);
-        Engine.Frame();
+        Play.Do("click Mouse", "click Portrait", "click HorizontalSlider");
         Assert.False(GameController.settingsTrainingLevel || GameController.settingsRandomLevels || GameController.settingsVibrate
             || GameController.settingsAutoFire || GameController.settingsSounds || GameController.settingsMusic);
         Assert.True(GameController.settingsMouse && GameController.settingsScreenOrientationPortrait);
