@@ -378,7 +378,8 @@ namespace UnityEngine
             for (int n = (int)Math.Round(seconds / frameStep); n > 0 && !Application.isQuitting; n--) Frame();
         }
 
-        // Pairs of colliders that have come within the sum of their radii since the frame before.
+        // Pairs of colliders that have come within the sum of their radii since the frame before; an object
+        // destroyed earlier in the frame still takes part until the frame ends, as in Unity.
         static void CheckTriggers()
         {
             List<Collider> colliders = Scene.objects.Where(o => o.Live)
@@ -393,7 +394,7 @@ namespace UnityEngine
                     if ((a.transform.position - b.transform.position).sqrMagnitude > reach * reach) continue;
                     (int, int) pair = (a.gameObject.id, b.gameObject.id);
                     now.Add(pair);
-                    if (touching.Contains(pair) || Scene.pendingDestroy.Contains(a.gameObject) || Scene.pendingDestroy.Contains(b.gameObject)) continue;
+                    if (touching.Contains(pair)) continue;
                     foreach (MonoBehaviour m in a.gameObject.Behaviours.ToList()) m.Send("OnTriggerEnter", b);
                     foreach (MonoBehaviour m in b.gameObject.Behaviours.ToList()) m.Send("OnTriggerEnter", a);
                 }

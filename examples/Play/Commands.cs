@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -9,10 +10,21 @@ public static class Commands
 {
     static float Number(string text) => float.Parse(text, CultureInfo.InvariantCulture);
 
+    // The places of the words that must be numbers, by command.
+    static readonly Dictionary<string, int[]> numberWords = new Dictionary<string, int[]>
+    {
+        ["wait"] = new[] { 1 }, ["axis"] = new[] { 2 }, ["mouse"] = new[] { 1, 2 }, ["tilt"] = new[] { 1, 2 }, ["drag"] = new[] { 1, 2 },
+    };
+
     public static void Execute(string line, TextWriter output)
     {
         string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
         if (words.Length == 0) return;
+        if (numberWords.TryGetValue(words[0], out int[] at) && !at.All(i => i < words.Length && float.TryParse(words[i], CultureInfo.InvariantCulture, out _)))
+        {
+            output.WriteLine($"Missing numbers: {line.Trim()}");
+            return;
+        }
         string rest = line.Trim().Substring(words[0].Length).Trim();
         switch (words[0])
         {

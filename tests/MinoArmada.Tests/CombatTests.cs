@@ -24,7 +24,7 @@ public class CombatTests
         Assert.Equal(2, GameController.level);
         Assert.Equal(4, GameController.totalEnemies);
         GameObject enemy1 = InGame.Enemy(0, 4, 5);
-        InGame.Hit(enemy1);
+        InGame.Hit(enemy1, lasers: 2);
         Assert.False(enemy1);
         Assert.Equal(50, GameController.score);
         Assert.Equal(3, GameController.totalEnemies);
@@ -36,19 +36,27 @@ public class CombatTests
         InGame.Hit(enemy2);
         Assert.True(enemy2);
         Assert.Equal(50, GameController.score);
-        InGame.Hit(enemy2);
+        InGame.Hit(enemy2, lasers: 2);
         Assert.False(enemy2);
         Assert.Equal(150, GameController.score);
         Assert.Equal(2, GameController.totalEnemies);
     }
 
     [Fact]
-    public void EnemiesFireAtMostFifteenShotsAndARocketHomesOnTheShipUntilShotDown()
+    public void EnemiesDescendEachInItsOwnTimeFireAtMostFifteenShotsAndARocketHomesOnTheShipUntilShotDown()
     {
         InGame.Begin(quickStart);
         InGame.Controller.ActivateShield(1000);
+        GameController.randomMovement = 3;
+        GameObject first = InGame.Enemy(0, 4, 12);
+        Play.Do("wait 1");
+        GameObject second = InGame.Enemy(0, -4, 12);
+        Play.Do("wait 2.6");
+        Assert.True(first.transform.position.z < 5.1f);
+        Assert.Equal(12 - 2 * 2.6f, second.transform.position.z, 1);
+
+        GameController.randomMovement = 2;
         for (int i = 0; i < 30; i++) InGame.Enemy(0, -7 + i % 15, 6 + i / 15);
-        Enemy1Movement.rotationStarted = true;
         int most = 0;
         for (int frame = 0; frame < 150; frame++)
         {
@@ -83,7 +91,7 @@ public class CombatTests
         InGame.Hit(rock);
         Assert.True(rock);
         Assert.Equal(1, Play.Count("SmallExplosion(Clone)"));
-        InGame.Hit(rock);
+        InGame.Hit(rock, lasers: 2);
         Assert.False(rock);
         Assert.Equal(100, GameController.score);
 
@@ -116,6 +124,7 @@ public class CombatTests
 
         Play.Do("wait 1.1");
         Assert.Equal("Ship(Clone)", Play.Ship.name);
+        Assert.Equal(1, Play.Count("EngineSound(Clone)"));
         Assert.True(GameController.shieldIsUp);
         Assert.Contains("Shield Up: 2", Play.Texts);
         AtTheShip(EnemyLaser);
@@ -215,7 +224,7 @@ public class CombatTests
         GameObject[] escorts = GameObject.FindGameObjectsWithTag("Enemy");
         int points = escorts.Sum(e => e.name == "Enemy1(Clone)" ? InGame.Part<Enemy1Collision>(e).points : InGame.Part<Enemy2Collision>(e).points);
         int score = GameController.score, explosions = Play.Count("Explosion(Clone)");
-        InGame.Hit(boss);
+        InGame.Hit(boss, lasers: 2);
         Assert.False(boss);
         Assert.Equal(score + 1000 + points, GameController.score);
         Assert.Empty(GameObject.FindGameObjectsWithTag("Enemy"));

@@ -58,9 +58,14 @@ public class EffectTests
         Play.Do("wait 1");
         Assert.Equal(0, Play.Count("Laser(Clone)"));
 
+        AudioSource engine = InGame.Part<AudioSource>(GameObject.Find("EngineSound(Clone)"));
+        Assert.True(engine.isPlaying);
         Play.Do("press Pause", "click Settings", "wait 0.02");
         Play.ToggleBeside("Music:");
         Assert.False(InGame.Part<AudioSource>(InGame.Controller.gameMusic).isPlaying);
+        Play.ToggleBeside("Sounds:");
+        Play.Do("wait 0.02");
+        Assert.False(engine.isPlaying);
 
         Play.Restart();
         Play.Do("click Play", "wait 0.02");

@@ -97,10 +97,10 @@ static class InGame
     public static GameObject Enemy(int kind, float x, float z) =>
         (GameObject)Object.Instantiate(Controller.enemies[kind], new Vector3(x, GameController.optimalYHeightForObjects, z), GameController.enemiesRotationVector);
 
-    // A player laser where the target is: it hits on the next frame.
-    public static void Hit(GameObject target)
+    // Player lasers where the target is, as a volley may bring them: they hit on the next frame.
+    public static void Hit(GameObject target, int lasers = 1)
     {
-        Spawn(((FireScript)Controller.player.GetComponent(typeof(FireScript))).laserObj, target.transform.position);
+        for (int i = 0; i < lasers; i++) Spawn(((FireScript)Controller.player.GetComponent(typeof(FireScript))).laserObj, target.transform.position);
         Engine.Frame();
     }
 

@@ -70,7 +70,7 @@ public class AsteroidCollision : MonoBehaviour {
 				}
 			}else {
 				health--;
-				if (health < 1) {
+				if (health == 0) { // just once: another laser in the same step takes health below 0
 					if (GameController.level != 1) {
 						GameController.score += points;
 					}

@@ -18,6 +18,7 @@ public class BossCollision : MonoBehaviour {
 	Rect healthRect;
 	AudioSource explosionSoundAudioSource;
 	AudioSource bigExplosionSoundAudioSource;
+	bool destroyed; // by a laser: others that enter in the same step pass
 	ParticleEmitter explosionParticleEmitter;
 	float explosionParticleEmitterMinSizeSmall = 0.1f;
 	float explosionParticleEmitterMaxSizeSmall = 0.25f;
@@ -54,7 +55,7 @@ public class BossCollision : MonoBehaviour {
 	// Called after another object entered the trigger collider 
 	void OnTriggerEnter(Collider col) {
 
-		if (col.gameObject.tag == "Laser") {
+		if (col.gameObject.tag == "Laser" && !destroyed) {
 
 			Vector3 beforeBigExplosionVector = col.gameObject.transform.position;
 
@@ -77,6 +78,7 @@ public class BossCollision : MonoBehaviour {
 				GameController.totalEnemies--;
 				GameController.score += points;
 				Destroy (this.gameObject);
+				destroyed = true;
 
 				gameController.StartCoroutine(gameController.CameraShake(4, 0.5f, 50, 0.5f, true, false));
 

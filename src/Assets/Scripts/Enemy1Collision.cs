@@ -11,6 +11,7 @@ public class Enemy1Collision : MonoBehaviour {
 	GameController gameController;
 	int probability;
 	AudioSource explosionSoundAudioSource;
+	bool destroyed; // by a laser: others that enter in the same step pass
 
 	// Use this for initialization
 	void Awake () {
@@ -32,7 +33,8 @@ public class Enemy1Collision : MonoBehaviour {
 	// called when another object enters the trigger
 	void OnTriggerEnter(Collider col) {
 	
-		if (col.gameObject.tag == "Laser") { // if someone enters the trigger & is a Laser
+		if (col.gameObject.tag == "Laser" && !destroyed) { // if someone enters the trigger & is a Laser
+			destroyed = true;
 
 			if (GameController.level == 1) {
 				Instantiate(explosion, myTransform.position, myTransform.rotation); // instantiates the explosion option inside Unity

@@ -10,6 +10,7 @@ public class Enemy1Fire : MonoBehaviour {
 	public Vector3 positionVector;
 	Transform myTransform;
 	GameController gameController;
+	Enemy1Movement enemy1Movement;
 	float lastShot;
 
 	// total number of enemies lasers (excludding lasers that were destroyed by the player)
@@ -22,6 +23,7 @@ public class Enemy1Fire : MonoBehaviour {
 		myTransform = transform;
 
 		gameController = (GameController)GameObject.Find("GameController").GetComponent(typeof(GameController));
+		enemy1Movement = (Enemy1Movement)gameObject.GetComponent(typeof(Enemy1Movement));
 
 		fireFreq *= Random.Range (0.8f, 1.2f);
 
@@ -34,7 +36,7 @@ public class Enemy1Fire : MonoBehaviour {
 
 		if ((GameController.settingsTilt && GameController.calibratedHorizontal) || GameController.settingsTilt == false) { // If settings tilt is off, or if it's on and the user has calibrated the device
 
-			if (Time.time > (lastShot + fireFreq) && Enemy1Movement.rotationStarted) {
+			if (Time.time > (lastShot + fireFreq) && enemy1Movement.rotationStarted) {
 				Fire ();
 			}
 		}

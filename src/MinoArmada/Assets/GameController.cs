@@ -1202,7 +1202,7 @@ public partial class GameController : MonoBehaviour {
 				if(selGridXColumns == 0) {
 					selGridXColumns = 1;
 				}
-				int gridYRows = (int) Mathf.Ceil(backgroundFarNb / selGridXColumns);
+				int gridYRows = (int) Mathf.Ceil(settingsBkgSelItems.Length / selGridXColumns);
 
 				int selGridWidth;
 				int selGridHeight;

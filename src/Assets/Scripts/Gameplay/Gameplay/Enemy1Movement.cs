@@ -19,7 +19,7 @@ public class Enemy1Movement : MonoBehaviour {
 	private int destroyOffset;
 	private Vector3 randomDestination;
 	[NonSerialized]
-	public static bool rotationStarted;
+	public bool rotationStarted;
 
 	public Enemy1Movement() {
 		float a = 1.5f;

@@ -39,7 +39,7 @@ public class Enemy2Collision : MonoBehaviour {
 			}
 			Destroy(col.gameObject); // laser destroy
 			health--;
-			if(health < 1) {
+			if(health == 0) { // just once: another laser in the same step takes health below 0
 				gameController.Drop(myTransform.position, probability);
 				
 				if(GameController.level != 1) {

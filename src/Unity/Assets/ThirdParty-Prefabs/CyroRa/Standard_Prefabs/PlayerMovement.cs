@@ -79,8 +79,9 @@ public class PlayerMovement : MonoBehaviour
     public virtual void Awake()
     {
         myTransform = transform;
-        engineSoundAudioSource = (AudioSource)engineSound.GetComponent(typeof(AudioSource));
-        Instantiate(engineSound, myTransform.position, myTransform.rotation);
+        GameObject engineSoundClone = (GameObject)Instantiate(engineSound, myTransform.position, myTransform.rotation);
+        engineSoundAudioSource = (AudioSource)engineSoundClone.GetComponent(typeof(AudioSource));
+        engineSoundClone.transform.parent = myTransform; // goes with this ship: a destroyed ship's engine sound does not play on
 
         if (GameController.settingsSounds)
         {
