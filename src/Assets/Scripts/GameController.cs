@@ -551,12 +551,12 @@ public partial class GameController : MonoBehaviour {
 		// random horizontal spawn 
 		float asteroidStart;
 		float asteroidEnd;
-		float asteroidDirectionChange;
-		float asteroidZ = optimalYHeightForObjects;
-		float asteroidRotationX = 9f;
-		int asteroidRotationY = 0;
+		float asteroidX;
+		float asteroidY = optimalYHeightForObjects;
+		float asteroidZ = 9f;
+		int asteroidRotationX = 0;
 		int asteroidRotationZ;
-		int asteroidRotationChange;
+		int asteroidRotationY;
 		GameObject asteroidPrefab = null;
 
 		asteroidRotationZ = Random.Range(0, 180);
@@ -568,7 +568,7 @@ public partial class GameController : MonoBehaviour {
 				asteroidStart = -2;
 				asteroidEnd = 12;
 			}
-			asteroidRotationChange = 30;
+			asteroidRotationY = 30;
 		} else if(asteroidRain == 6) { // from right to left
 			if(screenOrientationIsWide) {
 				asteroidStart = -17;
@@ -577,7 +577,7 @@ public partial class GameController : MonoBehaviour {
 				asteroidStart = -12;
 				asteroidEnd = 2;
 			}
-			asteroidRotationChange = -30;
+			asteroidRotationY = -30;
 		} else {
 			if(screenOrientationIsWide) {
 				asteroidStart = -8.5f;
@@ -589,15 +589,15 @@ public partial class GameController : MonoBehaviour {
 
 			// perspective from side - use global asteroid rotation same as for camera
 			if(asteroidRain == 5) {
-				asteroidZ = -10;
-				asteroidRotationX = Random.Range(asteroidZMin, asteroidZMax); // get Z down screen not too close
+				asteroidY = -10;
+				asteroidZ = Random.Range(asteroidZMin, asteroidZMax); // get Z down screen not too close
 				asteroidRotationZ = 180;
-				asteroidRotationY = PlayerMovement.unexpectedAsteroidsRotationAngle - 90;
+				asteroidRotationX = PlayerMovement.unexpectedAsteroidsRotationAngle - 90;
 			} else if(asteroidRain == 7) {
-				asteroidRotationX = -8;
+				asteroidZ = -8;
 			}
 
-			asteroidRotationChange = 0;
+			asteroidRotationY = 0;
 		}
 
 		if(asteroidRain == 3)
@@ -605,28 +605,28 @@ public partial class GameController : MonoBehaviour {
 		else if(asteroidRain != 7) // level 7 is invasion of enemies
 			asteroidPrefab = asteroid;
 
-		asteroidDirectionChange = Random.Range(asteroidStart, asteroidEnd);
+		asteroidX = Random.Range(asteroidStart, asteroidEnd);
 
 		// in the first asteroid level occasionally spawn an enemy next to the asteroid
 		if(asteroidRain == 1) {
 			float tempXCoordinate;
-			if(asteroidDirectionChange < 0)
-				tempXCoordinate = asteroidDirectionChange + 0.7f;
+			if(asteroidX < 0)
+				tempXCoordinate = asteroidX + 0.7f;
 			else
-				tempXCoordinate = asteroidDirectionChange - 0.7f;
+				tempXCoordinate = asteroidX - 0.7f;
 
 			if(Random.Range(0, 10) < 2) {
-				Instantiate(enemies[Random.Range(0, 2)], new Vector3(tempXCoordinate, asteroidZ, asteroidRotationX), enemiesRotationVector);
+				Instantiate(enemies[Random.Range(0, 2)], new Vector3(tempXCoordinate, asteroidY, asteroidZ), enemiesRotationVector);
 			}
 		}
 
 		if(asteroidRain == 7) { // invasion of the enemies
 			if(Random.Range(0, 10) < 1) // 10% probability boss
-				Instantiate(enemies[2], new Vector3(asteroidDirectionChange, asteroidZ, asteroidRotationX), enemiesOppositeRotationVector);
+				Instantiate(enemies[2], new Vector3(asteroidX, asteroidY, asteroidZ), enemiesOppositeRotationVector);
 			else
-				Instantiate(enemies[Random.Range(0, 2)], new Vector3(asteroidDirectionChange, asteroidZ, asteroidRotationX), enemiesOppositeRotationVector);
+				Instantiate(enemies[Random.Range(0, 2)], new Vector3(asteroidX, asteroidY, asteroidZ), enemiesOppositeRotationVector);
 		} else {
-			GameObject asteroid = (GameObject) Instantiate(asteroidPrefab, new Vector3(asteroidDirectionChange, asteroidZ, asteroidRotationX), Quaternion.Euler(asteroidRotationY, asteroidRotationChange, asteroidRotationZ));
+			GameObject asteroid = (GameObject) Instantiate(asteroidPrefab, new Vector3(asteroidX, asteroidY, asteroidZ), Quaternion.Euler(asteroidRotationX, asteroidRotationY, asteroidRotationZ));
 
 			if(asteroidRain == 3) { // metal asteroids small
 				asteroid.transform.localScale = Vector3.one * Random.Range(0.05f, 0.13f); // metal asteroid

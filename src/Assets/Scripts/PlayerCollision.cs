@@ -37,13 +37,13 @@ public class PlayerCollision : MonoBehaviour
 
     public virtual void OnTriggerEnter(Collider col)
     {
-        string text = col.gameObject.tag;
+        string colTag = col.gameObject.tag;
 
-        if (text == "EnemyProjectile" || text == "Enemy" || text == "Asteroid" || text == "Boss")
+        if (colTag == "EnemyProjectile" || colTag == "Enemy" || colTag == "Asteroid" || colTag == "Boss")
         {
             if (GameController.level != 1)
             {
-                if (text == "Enemy" && GameController.level != 14)
+                if (colTag == "Enemy" && GameController.level != 14)
                     GameController.totalEnemies--;
 
                 int score_addition = 0;
@@ -52,15 +52,15 @@ public class PlayerCollision : MonoBehaviour
                 {
                     GameController.lives--;
 
-                    if (text == "Enemy")
+                    if (colTag == "Enemy")
                         score_addition = 200;
                 }
-                else if (text == "Enemy")
+                else if (colTag == "Enemy")
                     score_addition = 500;
 
                 GameController.score += score_addition;
 
-                if (text == "Boss")
+                if (colTag == "Boss")
                     BossCollision.health -= 100;
             }
 
@@ -96,7 +96,7 @@ public class PlayerCollision : MonoBehaviour
                 }
             }
 
-            if (text != "Boss")
+            if (colTag != "Boss")
                 UnityEngine.Object.Destroy(col.gameObject);
         }
     }
