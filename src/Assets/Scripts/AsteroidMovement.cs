@@ -26,7 +26,7 @@ public class AsteroidMovement : MonoBehaviour {
 			speed = -15;
 		}
 		if (GameController.asteroidRain != 3) {
-			randomSpeedDelta = (float)speed/4;
+			randomSpeedDelta = speed/4;
 			speed += Random.Range(-randomSpeedDelta, randomSpeedDelta);
 		}
 

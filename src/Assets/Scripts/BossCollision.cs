@@ -82,7 +82,7 @@ public class BossCollision : MonoBehaviour {
 
 				gameController.StartCoroutine(gameController.CameraShake(4, 0.5f, 50, 0.5f, true, false));
 
-				GameObject[] allEnemies = (GameObject[]) GameObject.FindGameObjectsWithTag("Enemy"); 
+				GameObject[] allEnemies = GameObject.FindGameObjectsWithTag("Enemy"); 
 				foreach (GameObject theEnemy in allEnemies) {
 					Destroy (theEnemy);
 					explosionParticleEmitter.minSize = explosionParticleEmitterMinSizeBig;
@@ -143,9 +143,8 @@ public class BossCollision : MonoBehaviour {
 				GUI.DrawTexture(healthRect, h00);
 			}
 
-			int opacity = 1;
 			guiColor = GUI.color;
-			guiColor.a = opacity;
+			guiColor.a = 1;
 			GUI.color = guiColor;
 		}
 

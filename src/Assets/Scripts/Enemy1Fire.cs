@@ -45,7 +45,7 @@ public class Enemy1Fire : MonoBehaviour {
 
 	public void Fire () {
 
-		totalEnemiesProjectilesArray = (GameObject[]) GameObject.FindGameObjectsWithTag("EnemyProjectile");
+		totalEnemiesProjectilesArray = GameObject.FindGameObjectsWithTag("EnemyProjectile");
 		totalEnemiesProjectilesArrayNb = totalEnemiesProjectilesArray.Length;
 
 		if (totalEnemiesProjectilesArrayNb < GameController.lasersInstantiatedMaxNb) {

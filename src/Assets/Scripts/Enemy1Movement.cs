@@ -22,8 +22,7 @@ public class Enemy1Movement : MonoBehaviour {
 	public bool rotationStarted;
 
 	public Enemy1Movement() {
-		float a = 1.5f;
-		radius = (int)a;
+		radius = 1;
 		justOnceRotateAction = true;
 		justOnceDecreaseHorizontalDistance = true;
 		trainingLevelSpeed = -1.0f;

@@ -39,7 +39,7 @@ public class FireScript : MonoBehaviour {
 	public void Awake() {
 		myTransform = transform;
 		gameControllerGameObject = GameObject.Find("GameController");
-		if((bool)gameControllerGameObject) {
+		if(gameControllerGameObject) {
 			gameController = (GameController)gameControllerGameObject.GetComponent(typeof(GameController));
 		}
 		shipLaserPositionMiddleObject = GameObject.Find("ShipLaserPositionMiddle");

@@ -59,8 +59,7 @@ public class FirstSceneController : MonoBehaviour
         }
 
         backgrounds = GameObject.Find("Background");
-        Renderer myRenderer = GameObject.Find("BackgroundStarsMid").renderer;
-        myRenderer.enabled = true;
+        GameObject.Find("BackgroundStarsMid").renderer.enabled = true;
 
         GameController.highScore = highScore;
         GameController.highScoreGamesCompleted = highScoreGamesCompleted;

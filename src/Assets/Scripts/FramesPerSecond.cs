@@ -22,7 +22,7 @@ public class FramesPerSecond : MonoBehaviour
             frames++;
             if (timeleft <= 0)
             {
-                guiTxt = "" + (accum / frames).ToString("f2") + " fps";
+                guiTxt = (accum / frames).ToString("f2") + " fps";
                 timeleft = updateInterval;
                 accum = 0;
                 frames = 0;

@@ -6,7 +6,7 @@ using Array = UnityScript.Lang.Array;
 using Random = UnityEngine.Random;
 
 [Serializable]
-public partial class GameController : MonoBehaviour {
+public class GameController : MonoBehaviour {
 	// main aspects of the game
 	[NonSerialized]
 	public static int level;
@@ -372,8 +372,7 @@ public partial class GameController : MonoBehaviour {
 		backgroundStarsMid = GameObject.Find("BackgroundStarsMid");
 		backgroundStarsCloseRend = backgroundStarsClose.renderer;
 		backgroundStarsMidRend = backgroundStarsMid.renderer;
-		GameObject backgroundStarsFar = null;
-		backgroundStarsFar = GameObject.Find("BackgroundStarsFar" + settingsBkgSelItem);
+		GameObject backgroundStarsFar = GameObject.Find("BackgroundStarsFar" + settingsBkgSelItem);
 		if(backgroundStarsFar)
 			backgroundStarsFar.renderer.enabled = true;
 
