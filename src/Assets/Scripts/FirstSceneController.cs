@@ -164,7 +164,7 @@ public class FirstSceneController : MonoBehaviour
 	        Application.LoadLevel("Game");
         
         // Lives
-        GUI.DrawTexture(new Rect(screenWidth - 150, 7, 120, 60), guiLivesTextures[3]); 		
+        GUI.DrawTexture(new Rect(screenWidth - 150, 7, 120, 60), guiLivesTextures[GameController.totalLives]); 		
         
         Rect quitButtonRect = new Rect(10, screenHeight - _buttonHeight - 10, _buttonWidth, _buttonHeight);        
 		if(GUI.Button (quitButtonRect, "Quit"))

@@ -677,7 +677,7 @@ public class GameController : MonoBehaviour {
 		if((level == randomShieldLevel && shieldInstantiatedNb == 0) || ((level == 9 || level == 11) && shieldInstantiatedNb < shieldInstantiatedNbMax)) { // one shield per level
 			// corner shields cause blur in Perspective camera
 			if(Random.Range(0, 100) < 15) {
-				Instantiate(shieldPrefab, new Vector3(Random.Range(-3, 4), 1.5f, 11), Quaternion.identity);
+				Instantiate(shieldPrefab, new Vector3(Random.Range(-3, 4), optimalYHeightForObjects, 11), Quaternion.identity);
 				shieldInstantiatedNb++;
 			}
 		}
@@ -1610,7 +1610,7 @@ public class GameController : MonoBehaviour {
 					levelLabelTimer = Time.time;
 					levelLabelShow = true;
 					yield return new WaitForSeconds(yieldDifference);
-					Instantiate(boss, new Vector3(optimalYHeightForObjects, 0.7f, 10), Quaternion.Euler(0, 90, 0)); // parameter
+					Instantiate(boss, new Vector3(1.5f, 0.7f, 10), Quaternion.Euler(0, 90, 0)); // parameter
 					break;
 				default: 
 					// game over - win!
